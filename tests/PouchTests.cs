@@ -65,7 +65,7 @@ public class PouchTests
     {
         System.Action<FVRPhysicalObject>[] changes =
         {
-            item => item.IsHeld = true,
+            item => item.IsAltHeld = true,
             item => item.QuickbeltSlot = new GameObject().AddComponent<FVRQuickBeltSlot>(),
             item => item.transform.parent = new GameObject().transform,
             item => item.RootRigidbody.isKinematic = true,
