@@ -14,6 +14,8 @@ public static class Host
         return go.AddComponent<T>();
     }
 
+    public static FVRPhysicalObject Item(float x, float y) => Spawn<FVRPhysicalObject>(new Vector3(x, y, 0f));
+
     // One fixed step, then the end of the frame.
     public static void Step(params Pouch[] pouches)
     {

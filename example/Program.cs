@@ -9,7 +9,7 @@ new GameObject().AddComponent<DumpPouchPlugin>();
 WriteLine("OtherLoader was given: " + string.Join(", ", OtherLoader.OtherLoader.Bundles));
 
 Pouch pouch = Host.Spawn<Pouch>(Vector3.zero);
-FVRPhysicalObject free = Item(0.1f), held = Item(0.15f), far = Item(0.5f);
+FVRPhysicalObject free = Host.Item(0f, 0.1f), held = Host.Item(0f, 0.15f), far = Host.Item(0f, 0.5f);
 held.IsHeld = true;
 for (int i = 0; i < 50; i++) Host.Step(pouch);
 WriteLine($"still there: free inside {free.gameObject.activeInHierarchy}, held inside {held.gameObject.activeInHierarchy}, " +
@@ -18,5 +18,3 @@ WriteLine("sounds played at: " + string.Join(", ", SM.Played));
 
 Host.HangOnPlayer(pouch, new Vector3(0f, 1.2f, 0f), new Vector3(0.25f, 1f, 0f));
 WriteLine("on the belt, right of the torso, it faces " + pouch.GetRotTarget() * Vector3.forward);
-
-static FVRPhysicalObject Item(float y) => Host.Spawn<FVRPhysicalObject>(new Vector3(0f, y, 0f));

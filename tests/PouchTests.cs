@@ -17,8 +17,6 @@ public class PouchTests
         return pouch;
     }
 
-    private static FVRPhysicalObject Item(float x, float y) => Host.Spawn<FVRPhysicalObject>(new Vector3(x, y, 0f));
-
     private static bool Gone(Component c) => !c.gameObject.activeInHierarchy;
 
     private static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).sqrMagnitude < 1e-6f);
@@ -34,7 +32,7 @@ public class PouchTests
     [Fact]
     public void NothingIsDumpedUntilArmDelayHasPassed()
     {
-        FVRPhysicalObject item = Item(100f, 0.1f);
+        FVRPhysicalObject item = Host.Item(100f, 0.1f);
         Pouch pouch = Host.Spawn<Pouch>(new Vector3(100f, 0f, 0f));
         for (int i = 0; i < 35; i++) Host.Step(pouch);
         Assert.False(Gone(item));
@@ -48,7 +46,7 @@ public class PouchTests
         Pouch second = Armed(200f);
         Pouch pouch = Armed(200f);
         pouch.transform.lossyScale = new Vector3(2f, 2f, 2f);
-        FVRPhysicalObject shared = Item(200f, 0.1f), scaled = Item(200f, 0.35f), outside = Item(200f, 0.45f), noCol = Item(200f, 0.3f);
+        FVRPhysicalObject shared = Host.Item(200f, 0.1f), scaled = Host.Item(200f, 0.35f), outside = Host.Item(200f, 0.45f), noCol = Host.Item(200f, 0.3f);
         noCol.gameObject.layer = LayerMask.NameToLayer("NoCol");
         Collider body = new GameObject().AddComponent<Collider>();
         body.transform.parent = pouch.transform;
@@ -73,7 +71,7 @@ public class PouchTests
         };
         foreach (System.Action<FVRPhysicalObject> change in changes)
         {
-            FVRPhysicalObject item = Item(400f, 0f);
+            FVRPhysicalObject item = Host.Item(400f, 0f);
             new GameObject().AddComponent<FVRInteractiveObject>().transform.parent = item.transform;
             Assert.True(Pouch.CanDump(item));
             change(item);
