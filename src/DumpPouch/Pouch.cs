@@ -8,8 +8,8 @@ namespace DumpPouch
     {
         public Pouch()
         {
-            ZoneCenter = new Vector3(0f, 0.110f, 0.00f);
-            ZoneHalfExtents = new Vector3(0.055f, 0.090f, 0.036f);
+            ZoneCenter = new Vector3(0f, 0.11f, 0f);
+            ZoneHalfExtents = new Vector3(0.055f, 0.09f, 0.036f);
             HangUpright = true;
             SoundCooldown = 0.08f;
             ArmDelay = 0.75f;
