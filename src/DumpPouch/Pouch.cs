@@ -144,14 +144,13 @@ namespace DumpPouch
                 GM.CurrentPlayerBody.Torso != null)
             {
                 Transform torso = GM.CurrentPlayerBody.Torso;
-                // The threshold 0.0025 is 0.05 squared, so a slot within about 5 cm of the torso
-                // horizontally counts as dead centre.
+                // A slot within about 5 cm of the torso horizontally counts as dead centre.
                 facing = Vector3.ProjectOnPlane(
                     pose.position - torso.position, Vector3.up);
 
                 // Dead centre has no usable direction; use the torso's
                 // forward axis instead.
-                if (facing.sqrMagnitude < 0.0025000002f)
+                if (facing.sqrMagnitude < 0.05f * 0.05f)
                     facing = Vector3.ProjectOnPlane(torso.forward, Vector3.up);
             }
 
