@@ -30,8 +30,11 @@ public struct Quaternion
     public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
     // It turns about up alone: the plug-in only looks along level directions.
-    public static Quaternion LookRotation(Vector3 forward, Vector3 up) =>
-        new Quaternion(0f, M.Sin(M.Atan2(forward.x, forward.z) / 2f), 0f, M.Cos(M.Atan2(forward.x, forward.z) / 2f));
+    public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+    {
+        float half = M.Atan2(forward.x, forward.z) / 2f;
+        return new Quaternion(0f, M.Sin(half), 0f, M.Cos(half));
+    }
 
     public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
         a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
